@@ -1,5 +1,4 @@
 using Alpaca.Alnitak.Data;
-using Alpaca.Alnitak.Properties;
 using Blazored.Toast.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -185,7 +184,7 @@ namespace Alpaca.Alnitak.Pages
         {
             try
             {
-                toastService.ShowError(error, "");
+                toastService.ShowError(error);
             }
             catch
             {
@@ -197,7 +196,7 @@ namespace Alpaca.Alnitak.Pages
         {
             try
             {
-                toastService.ShowWarning(message, "");
+                toastService.ShowWarning(message);
             }
             catch
             {
@@ -209,7 +208,7 @@ namespace Alpaca.Alnitak.Pages
         {
             try
             {
-                toastService.ShowSuccess(message, "");
+                toastService.ShowSuccess(message);
             }
             catch
             {
