@@ -158,6 +158,9 @@ namespace Alpaca.Alnitak.Pages
                         DisplaySuccess("Removed Alnitak!");
                         menuRefresh.Changed();
                     }
+                    // The selection moves to the newest key still there, as after an add; with only
+                    // device 0 left that is 0, so the list shows what a further removal would take.
+                    SelectedAlnitak = DeviceManager.GetKeys().Max();
                     // The confirmation box is cleared after every attempt on a nonzero key, even
                     // when the key was not found, so each removal needs a fresh tick.
                     EnableRemove = false;

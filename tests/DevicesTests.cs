@@ -81,6 +81,7 @@ namespace Alpaca.Alnitak.Tests
 
             Assert.Equal(new[] { 0, 2 }, DeviceManager.GetKeys());
             Assert.Equal(new[] { "Alnitak 2" }, Options(page));
+            Assert.Equal("2", page.Find("select").GetAttribute("value"));
             Assert.True(Button(page, "Remove").HasAttribute("disabled"));
             page.WaitForAssertion(() => Assert.Contains("Removed Alnitak!", page.Markup));
 
