@@ -97,7 +97,7 @@ namespace Alpaca.Alnitak.Pages
             builder.AddAttribute(38, "style", "min-width:12ch; vertical-align:middle;");
             // The button is disabled while the box is unticked; this value is the inverse of
             // EnableRemove.
-            builder.AddAttribute(39, "disabled", AllowRemove);
+            builder.AddAttribute(39, "disabled", RemoveDisabled);
             builder.AddContent(40, "Remove");
             builder.CloseElement(); // button
             builder.CloseElement(); // grid-item-left
@@ -108,7 +108,7 @@ namespace Alpaca.Alnitak.Pages
 
         private bool EnableRemove { get; set; } = false;
 
-        private bool AllowRemove
+        private bool RemoveDisabled
         {
             get
             {
